@@ -38,7 +38,13 @@ namespace OfflineUpdater
                 new Tuple<string, string, string>("程序路径不存在", "程序路徑不存在", "Install position not found!"),
                 new Tuple<string, string, string>("MD5校验失败", "MD5校驗失敗", "MD5 check failed"),
                 new Tuple<string, string, string>("[全部更新]", "[全部更新]", "[UpdateALL]"),
-                new Tuple<string, string, string>("更新说明", "更新說明", "Description")
+                new Tuple<string, string, string>("更新说明", "更新說明", "Description"),
+                new Tuple<string, string, string>("程序正在运行", "程式正在執行", "Program is running"),
+                new Tuple<string, string, string>("以下程序正在运行，更新前需要结束：", "以下程式正在執行，更新前需要結束：", "These programs are running and must be ended before the update:"),
+                new Tuple<string, string, string>("结束进程", "結束處理程序", "End them"),
+                new Tuple<string, string, string>("重试", "重試", "Retry"),
+                new Tuple<string, string, string>("取消", "取消", "Cancel"),
+                new Tuple<string, string, string>("选择文件夹", "選擇資料夾", "Select folder")
         };
         
         public static string ToLocalString(this string source,bool part=false)

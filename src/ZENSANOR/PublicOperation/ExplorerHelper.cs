@@ -24,7 +24,7 @@ namespace ZENSANOR.PublicOperation
         {
             Process myprocess = new Process();
             myprocess.StartInfo.FileName = "explorer.exe";
-            myprocess.StartInfo.Arguments = " \"" + url;
+            myprocess.StartInfo.Arguments = " \"" + url + "\"";
             myprocess.Start();
         }
 

@@ -221,6 +221,26 @@ namespace OfflineUpdater.Tests
         }
 
         [Fact]
+        public void Explorer_OpensFoldersSitesAndPrograms()
+        {
+            string stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs"));
+            const string e = "ZENSANOR.PublicOperation.ExplorerHelper.";
+            string code = e + "OpenFolder(\"/tmp/a b\"); " + e + "OpenWebSite(\"http://localhost/x?y=1\"); "
+                + e + "OpenFolderAndSelectFile(\"/tmp/c.txt\"); " + e + "OpenProgram(\"/bin/echo\", \"program ran\");";
+            var csharp = new System.Diagnostics.ProcessStartInfo("csharp", "-r:ZENSANOR.PublicOperation.dll -e '" + code + "'")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
+            };
+            csharp.EnvironmentVariables["PATH"] = stubs + ":" + Environment.GetEnvironmentVariable("PATH");
+            string output = System.Diagnostics.Process.Start(csharp).StandardOutput.ReadToEnd();
+            string[] lines = output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            Array.Sort(lines, StringComparer.Ordinal);
+            Assert.Equal(new[] { "/n,/select,/tmp/c.txt", "/tmp/a b", "http://localhost/x?y=1", "program ran" }, lines);
+        }
+
+        [Fact]
         public void FileEncrypt_DecryptsAPackagesFileInPlace()
         {
             byte[] data = Encoding.UTF8.GetBytes("package file 内容");

@@ -14,7 +14,7 @@ namespace OfflineUpdater.Tests
         public const string DefaultKey = @"SOFTWARE\WOW6432Node\cydetec\dorriria";
         static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "upd-" + Guid.NewGuid().ToString("N"));
-        public string Exe = Path.Combine(Bin, Guid.NewGuid().ToString("N") + ".exe");
+        public readonly string Exe = Path.Combine(Bin, Guid.NewGuid().ToString("N") + ".exe");
         Process process;
 
         public UpdaterSession() { Directory.CreateDirectory(Dir); }
@@ -64,7 +64,7 @@ namespace OfflineUpdater.Tests
         {
             for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(300))
             {
-                string id = Xdotool("search --name '^" + name.Replace("[", "\\[").Replace("]", "\\]") + "$'").Split('\n')[0];
+                string id = Xdotool("search --onlyvisible --name '^" + name.Replace("[", "\\[").Replace("]", "\\]") + "$'").Split('\n')[0];
                 if (id != "") return id;
             }
             return null;

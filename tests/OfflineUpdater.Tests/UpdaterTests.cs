@@ -125,14 +125,13 @@ namespace OfflineUpdater.Tests
 
         [Theory]
         [InlineData("End them", true)]
+        [InlineData("Retry", true)]
         [InlineData("Cancel", false)]
         public void Update_RunningProgramIsEndedFirstOrTheUpdaterQuits(string button, bool ended)
         {
             string name = "slp" + new Random().Next(100000, 999999);
             File.Copy("/bin/sleep", Path.Combine(s.Dir, name));
-            var sleeper = s.Run("chmod", "+x " + Path.Combine(s.Dir, name));
-            sleeper.WaitForExit();
-            sleeper = s.Run(Path.Combine(s.Dir, name), "60");
+            var sleeper = s.Run(Path.Combine(s.Dir, name), "60");
             try
             {
                 s.Build(source, new UpdatePackage { KillProcess = true, KillProcessName = "nothing," + name });
@@ -140,6 +139,7 @@ namespace OfflineUpdater.Tests
                 s.Start();
                 s.Click("update");
                 Assert.NotNull(s.Find("Program is running"));
+                if (button == "Retry") { sleeper.Kill(); sleeper.WaitForExit(); }
                 s.Click(button);
                 if (ended) s.Click("OK");
                 Assert.True(s.Exited());

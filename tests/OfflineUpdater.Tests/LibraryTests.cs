@@ -74,7 +74,9 @@ namespace OfflineUpdater.Tests
             byte[] encrypted = DESHelper.DESEncrypt(data, "key", "iv");
             Assert.Equal(8, encrypted.Length);
             Assert.Equal(data, DESHelper.DESDecrypt(encrypted, "key", "iv"));
-            Assert.NotEqual(data, DESHelper.DESDecrypt(encrypted, "other", "iv"));
+            //错误的密钥或无法使用的密钥（空串的 CRC 为 0，是 DES 的弱密钥）要报错，不能原样返回
+            Assert.Throws<System.Security.Cryptography.CryptographicException>(() => DESHelper.DESDecrypt(encrypted, "other", "iv"));
+            Assert.Throws<System.Security.Cryptography.CryptographicException>(() => DESHelper.DESEncryptString(text, "", "iv"));
             Assert.Equal(data, DESHelper.ThreeDESDecrypt(DESHelper.ThreeDESEncrypt(data, "key", "iv"), "key", "iv"));
         }
 
@@ -102,7 +104,7 @@ namespace OfflineUpdater.Tests
             Assert.Equal(abc.ToUpper(), MD5Helper.GetByteMD5(data, 1, 3));
             Assert.Equal(abc.ToUpper(), MD5Helper.GetStreamMD5(new MemoryStream(data, 1, 3)));
             Assert.Equal(abc.ToUpper(), MD5Helper.GetFileMD5(WriteFile("abc.txt", Encoding.ASCII.GetBytes("abc"))));
-            Assert.Contains("FileNotFoundException", MD5Helper.GetFileMD5(Path.Combine(dir, "missing")));
+            Assert.Throws<FileNotFoundException>(() => MD5Helper.GetFileMD5(Path.Combine(dir, "missing")));
         }
 
         [Fact]

@@ -8,43 +8,47 @@ namespace ZENSANOR.PublicOperation
     {
         public static void GZipCompressFile(string input, string output)
         {
-            FileStream originalFileStream = new FileStream(input, FileMode.Open, FileAccess.Read, FileShare.Read);
-            FileStream compressedFileStream = new FileStream(output, FileMode.Create, FileAccess.Write, FileShare.Read);
-            GZipStream compressionStream = new GZipStream(compressedFileStream, CompressionMode.Compress, true);
-            byte[] barray = new byte[1024];
-            int count = 0;
-            do
+            using (FileStream originalFileStream = new FileStream(input, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (FileStream compressedFileStream = new FileStream(output, FileMode.Create, FileAccess.Write, FileShare.Read))
             {
-                count = originalFileStream.Read(barray, 0, barray.Length);
-                compressionStream.Write(barray, 0, count);
+                GZipStream compressionStream = new GZipStream(compressedFileStream, CompressionMode.Compress, true);
+                byte[] barray = new byte[1024];
+                int count = 0;
+                do
+                {
+                    count = originalFileStream.Read(barray, 0, barray.Length);
+                    compressionStream.Write(barray, 0, count);
+                }
+                while (count > 0);
+                originalFileStream.Close();
+                compressionStream.Flush();
+                compressedFileStream.Flush();
+                compressionStream.Close();
+                compressedFileStream.Close();
             }
-            while (count > 0);
-            originalFileStream.Close();
-            compressionStream.Flush();
-            compressedFileStream.Flush();
-            compressionStream.Close();
-            compressedFileStream.Close();
         }
 
         public static void GZipDecompressFile(string input, string output)
         {
-            FileStream compressedFileStream = new FileStream(input, FileMode.Open, FileAccess.Read, FileShare.Read);
-            FileStream decompressedFileStream = new FileStream(output, FileMode.Create, FileAccess.Write, FileShare.Read);
-            GZipStream decompressionStream = new GZipStream(compressedFileStream, CompressionMode.Decompress, true);
-            byte[] barray = new byte[1024];
-            int count = 0;
-            do
+            using (FileStream compressedFileStream = new FileStream(input, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (FileStream decompressedFileStream = new FileStream(output, FileMode.Create, FileAccess.Write, FileShare.Read))
             {
-                count = decompressionStream.Read(barray, 0, barray.Length);
-                decompressedFileStream.Write(barray, 0, count);
-            }
-            while (count > 0);
+                GZipStream decompressionStream = new GZipStream(compressedFileStream, CompressionMode.Decompress, true);
+                byte[] barray = new byte[1024];
+                int count = 0;
+                do
+                {
+                    count = decompressionStream.Read(barray, 0, barray.Length);
+                    decompressedFileStream.Write(barray, 0, count);
+                }
+                while (count > 0);
 
-            decompressionStream.Flush();
-            decompressedFileStream.Flush();
-            decompressedFileStream.Close();
-            compressedFileStream.Close();
-            decompressionStream.Close();
+                decompressionStream.Flush();
+                decompressedFileStream.Flush();
+                decompressedFileStream.Close();
+                compressedFileStream.Close();
+                decompressionStream.Close();
+            }
         }
 
 

@@ -32,7 +32,7 @@ namespace ZENSANOR.PublicOperation
         {
             Process myprocess = new Process();
             myprocess.StartInfo.FileName = "explorer.exe";
-            myprocess.StartInfo.Arguments = " /n,/select," + FilePath;
+            myprocess.StartInfo.Arguments = " /n,/select,\"" + FilePath + "\"";
             myprocess.Start();
         }
     }

@@ -71,7 +71,7 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
                 }
                 catch
                 {
-                    return source;
+                    throw;
                 }
             }
         }
@@ -106,7 +106,7 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
                 }
                 catch
                 {
-                    return encrypted;
+                    throw;
                 }
             }
         }

@@ -48,9 +48,9 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
                     return GetStreamMD5(sm);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return ex.ToString();
+                throw;
             }
         }
 

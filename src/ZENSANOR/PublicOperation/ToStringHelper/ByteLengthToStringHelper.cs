@@ -83,7 +83,7 @@ namespace ZENSANOR.PublicOperation.ToStringHelper
                 // 添加单位字符串
                 result += unitString;
                 // 缩短单位字符串
-                if (AbbreviationUnitString)
+                if (AbbreviationUnitString && unit != SizeUnit.B)
                     result = result.Substring(0, result.Length - 1);
             }
             // 返回
@@ -104,7 +104,7 @@ namespace ZENSANOR.PublicOperation.ToStringHelper
                                                 bool UnitStringHasSpace = true, bool UnitStringLower = false, bool AbbreviationUnitString = false)
         {
             SizeUnit unit = SizeUnit.B;
-            if (byteLength > Math.Pow(1024, 7))
+            if (byteLength >= Math.Pow(1024, 6))
             {
                 unit = SizeUnit.PB;
             }

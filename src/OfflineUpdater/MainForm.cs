@@ -65,6 +65,8 @@ namespace OfflineUpdater
 
             byte[] bs2 = new byte[UpdatePackageLength];
             fs.Read(bs2, 0, bs2.Length);
+            //关闭文件流
+            fs.Close();
             UpdatePackageInfo = BinarySerializeHelper.BinaryDeserialize<UpdatePackage>(bs2);
             _UpdateItems = UpdatePackageInfo.UpdateItems;
 
@@ -147,8 +149,6 @@ namespace OfflineUpdater
             Text = UpdatePackageInfo.UpdaterFormName;
             //更新备注
             richTextBox_Remark.Text = UpdatePackageInfo.UpdateRemark;
-            //关闭文件流
-            fs.Close();
 
             //根据语言配置界面
             Text = Program.ToLocalString(Text,true);
@@ -251,15 +251,15 @@ namespace OfflineUpdater
         {
             try
             {
-                if (radioButton_BothUpdate.Checked)//全部更新用同一套对话框
+                if ((bool)Invoke(new Func<bool>(() => radioButton_BothUpdate.Checked)))//全部更新用同一套对话框
                 {
                     //这两个的更新的相对路径（颜色）是不同的，即使是同个程序
-                    textBox_Path.Text = root;
+                    Invoke(new Action(() => textBox_Path.Text = root));
                     _UpdateItems = UpdatePackageInfo.UpdateItems;
                      
                     if (UpdateHandler())
                     {
-                        textBox_Path.Text = root64;
+                        Invoke(new Action(() => textBox_Path.Text = root64));
                         _UpdateItems = UpdatePackageInfo.UpdateItems64;
 
                         if (UpdateHandler())
@@ -317,7 +317,8 @@ namespace OfflineUpdater
         public bool UpdateHandler()
         {
             #region 更新目录
-            tempFolderPath = Extend.PathCombine(textBox_Path.Text, Guid.NewGuid().ToString());
+            string appPath = (string)Invoke(new Func<string>(() => textBox_Path.Text));
+            tempFolderPath = Extend.PathCombine(appPath, Guid.NewGuid().ToString());
             Directory.CreateDirectory(tempFolderPath);
 
             var directorys = UpdateItems.Where(s => !s.IsFile).ToList();
@@ -325,7 +326,7 @@ namespace OfflineUpdater
 
             foreach (var item in directorys)
             {
-                string filePath = CombineInsideRoot(textBox_Path.Text, item.Path);
+                string filePath = CombineInsideRoot(appPath, item.Path);
                 if (!Directory.Exists(filePath))
                     Directory.CreateDirectory(filePath);
                 Invoke(new Action(() =>
@@ -339,10 +340,10 @@ namespace OfflineUpdater
 
 
             #region 更新文件
-            FileStream fs_origen = new FileStream(Application.ExecutablePath, FileMode.Open, FileAccess.Read);
+            using (FileStream fs_origen = new FileStream(Application.ExecutablePath, FileMode.Open, FileAccess.Read))
             foreach (var item in files)
             {
-                string filePath = CombineInsideRoot(textBox_Path.Text, item.Path);
+                string filePath = CombineInsideRoot(appPath, item.Path);
 
                 //分割更新文件为 sourceSize
                 if (item.SourceSize == 0)
@@ -356,27 +357,28 @@ namespace OfflineUpdater
 
 
                     //将附加文件内容分割出来
-                    FileStream tempfs = new FileStream(tempFile, FileMode.Create, FileAccess.Write);
-
-                    fs_origen.Seek(item.StartPosition, SeekOrigin.Begin);
-                    int num = 0;
-                    long num2 = 0;
-                    byte[] bs = new byte[1024];
-                    while ((num = fs_origen.Read(bs, 0, bs.Length)) > 0)
+                    using (FileStream tempfs = new FileStream(tempFile, FileMode.Create, FileAccess.Write))
                     {
-                        tempfs.Write(bs, 0, num);
-
-                        num2 += num;
-                        if (num2 >= item.CompressionSize)
+                        fs_origen.Seek(item.StartPosition, SeekOrigin.Begin);
+                        int num = 0;
+                        long num2 = 0;
+                        byte[] bs = new byte[1024];
+                        while ((num = fs_origen.Read(bs, 0, bs.Length)) > 0)
                         {
-                            break;
+                            tempfs.Write(bs, 0, num);
+
+                            num2 += num;
+                            if (num2 >= item.CompressionSize)
+                            {
+                                break;
+                            }
                         }
+
+                        tempfs.SetLength(item.CompressionSize);
+
+                        tempfs.Flush();
+                        tempfs.Close();
                     }
-
-                    tempfs.SetLength(item.CompressionSize);
-
-                    tempfs.Flush();
-                    tempfs.Close();
 
                     //解密
                     if (UpdatePackageInfo.IsFileEncryption)
@@ -429,7 +431,7 @@ namespace OfflineUpdater
             foreach (var item in UpdateItems)
             {
 
-                string filePath = CombineInsideRoot(textBox_Path.Text, item.Path);
+                string filePath = CombineInsideRoot(appPath, item.Path);
                 FileSystemInfo info = null;
                 //当这个更新包是 绿色程序更新包 时，目录排在后面可能造成“拒绝访问”
                 try

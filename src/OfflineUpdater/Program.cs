@@ -51,7 +51,7 @@ namespace OfflineUpdater
         {
             if (part)
             {
-                var result = Dic.FirstOrDefault(s => source.Contains(s.Item1));
+                var result = Dic.Where(s => source.Contains(s.Item1)).OrderByDescending(s => s.Item1.Length).FirstOrDefault();
                 if (result == null) return source;
                 //简体
                 int lcid = CultureInfo.CurrentUICulture.LCID;

@@ -14,12 +14,13 @@ namespace OfflineUpdater
         {
            
             string value = "";
-            RegistryKey rsub = root.OpenSubKey(subkey, true); 
+            RegistryKey rsub = root.OpenSubKey(subkey); 
             if (rsub != null)
             {
                 object data = rsub.GetValue(name);
                 if (data != null)
                     value = data.ToString();
+                rsub.Close();
             }
             return value;
         }
@@ -36,6 +37,7 @@ namespace OfflineUpdater
           
             RegistryKey rsub = root.CreateSubKey(subkey);
             rsub.SetValue(name, value);
+            rsub.Close();
         }
 
         /// <summary>
@@ -48,11 +50,13 @@ namespace OfflineUpdater
         {
             string[] rs;
             RegistryKey rsub = root.OpenSubKey(subkey, true);
+            if (rsub == null) return;
             rs = rsub.GetSubKeyNames();
             foreach (string s in rs)
             {
                 if (s == name) rsub.DeleteSubKeyTree(name);
             }
+            rsub.Close();
         }
 
 
@@ -65,15 +69,16 @@ namespace OfflineUpdater
         /// <returns></returns>
         public static bool IsRegistryExist(RegistryKey root, string subkey, string name)
         {
-            RegistryKey rsub = root.OpenSubKey(subkey, true);
-
-            if (rsub != null)
+            using (RegistryKey rsub = root.OpenSubKey(subkey))
             {
-                return true;
-            }
-            else
-            {
-                return false;
+                if (rsub != null && rsub.GetValue(name) != null)
+                {
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
             }
 
         }

@@ -274,8 +274,10 @@ namespace OfflineUpdater.Tests
             Registry.LocalMachine.Flush();
             Assert.True(Directory.Exists(Path.Combine(registry, "LocalMachine")));
             Assert.True(RegistryHelper.IsRegistryExist(Registry.LocalMachine, key, "Path"));
+            Assert.False(RegistryHelper.IsRegistryExist(Registry.LocalMachine, key, "Other"));
             Assert.Equal("/opt/app", RegistryHelper.GetRegistryData(Registry.LocalMachine, key, "Path"));
 
+            RegistryHelper.DeleteRegist(Registry.LocalMachine, @"SOFTWARE\OfflineUpdaterTest\missing", "app");
             RegistryHelper.DeleteRegist(Registry.LocalMachine, @"SOFTWARE\OfflineUpdaterTest", "app");
             Assert.False(RegistryHelper.IsRegistryExist(Registry.LocalMachine, key, "Path"));
         }

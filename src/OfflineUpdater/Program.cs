@@ -57,12 +57,12 @@ namespace OfflineUpdater
                 int lcid = CultureInfo.CurrentUICulture.LCID;
                 const int ZH_HK = 3076;
                 const int ZH_TW = 1028;
-                const int ZH_EN = 2052;
+                const int ZH_CN = 2052;
                 if (lcid == ZH_TW || lcid == ZH_HK)
                 {
                     return source.Replace(result.Item1, result.Item2);
                 }
-                else if (lcid == ZH_EN)
+                else if (lcid == ZH_CN)
                 {
                     return source;
                 }
@@ -79,12 +79,12 @@ namespace OfflineUpdater
                 int lcid = CultureInfo.CurrentUICulture.LCID;
                 const int ZH_HK = 3076;
                 const int ZH_TW = 1028;
-                const int ZH_EN = 2052;
+                const int ZH_CN = 2052;
                 if (lcid == ZH_TW || lcid == ZH_HK)
                 {
                     return result.Item2;
                 }
-                else if (lcid == ZH_EN)
+                else if (lcid == ZH_CN)
                 {
                     return source;
                 }

@@ -23,7 +23,7 @@ namespace OfflineUpdater
             this.button_Update = new System.Windows.Forms.Button();
             this.button_Exit = new System.Windows.Forms.Button();
             this.richTextBox_Remark = new System.Windows.Forms.RichTextBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.label_Remark = new System.Windows.Forms.Label();
             this.button_init = new System.Windows.Forms.Button();
             this.radioButton_Update32 = new System.Windows.Forms.RadioButton();
             this.radioButton_Update64 = new System.Windows.Forms.RadioButton();
@@ -96,14 +96,14 @@ namespace OfflineUpdater
             this.richTextBox_Remark.TabIndex = 6;
             this.richTextBox_Remark.Text = "";
             // 
-            // label1
+            // label_Remark
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(12, 71);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(53, 12);
-            this.label1.TabIndex = 7;
-            this.label1.Text = "更新说明";
+            this.label_Remark.AutoSize = true;
+            this.label_Remark.Location = new System.Drawing.Point(12, 71);
+            this.label_Remark.Name = "label_Remark";
+            this.label_Remark.Size = new System.Drawing.Size(53, 12);
+            this.label_Remark.TabIndex = 7;
+            this.label_Remark.Text = "更新说明";
             // 
             // button_init
             // 
@@ -169,7 +169,7 @@ namespace OfflineUpdater
             this.ClientSize = new System.Drawing.Size(356, 252);
             this.Controls.Add(this.panel_Bit);
             this.Controls.Add(this.button_init);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.label_Remark);
             this.Controls.Add(this.richTextBox_Remark);
             this.Controls.Add(this.button_Exit);
             this.Controls.Add(this.button_Update);
@@ -197,7 +197,7 @@ namespace OfflineUpdater
         private System.Windows.Forms.Button button_Update;
         private System.Windows.Forms.Button button_Exit;
         private System.Windows.Forms.RichTextBox richTextBox_Remark;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label label_Remark;
         private System.Windows.Forms.Button button_init;
         private System.Windows.Forms.RadioButton radioButton_Update32;
         private System.Windows.Forms.RadioButton radioButton_Update64;

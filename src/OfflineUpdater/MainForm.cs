@@ -153,7 +153,7 @@ namespace OfflineUpdater
             //根据语言配置界面
             Text = Program.ToLocalString(Text,true);
             label_AppRoot.Text = Program.ToLocalString(label_AppRoot.Text);
-            label1.Text = Program.ToLocalString(label1.Text);
+            label_Remark.Text = Program.ToLocalString(label_Remark.Text);
             radioButton_Update32.Text = Program.ToLocalString(radioButton_Update32.Text);
             radioButton_Update64.Text = Program.ToLocalString(radioButton_Update64.Text);
             radioButton_BothUpdate.Text = Program.ToLocalString(radioButton_BothUpdate.Text);

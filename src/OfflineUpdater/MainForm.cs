@@ -54,20 +54,20 @@ namespace OfflineUpdater
         private void Init()
         {
             FileStream fs = new FileStream(Application.ExecutablePath, FileMode.Open, FileAccess.Read);
-            fs.Seek(0 - 16, SeekOrigin.End);
+            fs.Seek(-16, SeekOrigin.End);
             byte[] bs = new byte[16];
             //读取更新文件信息
             fs.Read(bs, 0, bs.Length);
             UpdatePackageLength = BitConverter.ToInt64(bs, 0);
             AttachStartPosition = BitConverter.ToInt64(bs, 8);
 
-            fs.Seek(0 - (UpdatePackageLength + 16), SeekOrigin.End);
+            fs.Seek(-(UpdatePackageLength + 16), SeekOrigin.End);
 
-            byte[] bs2 = new byte[UpdatePackageLength];
-            fs.Read(bs2, 0, bs2.Length);
+            byte[] packageBytes = new byte[UpdatePackageLength];
+            fs.Read(packageBytes, 0, packageBytes.Length);
             //关闭文件流
             fs.Close();
-            UpdatePackageInfo = BinarySerializeHelper.BinaryDeserialize<UpdatePackage>(bs2);
+            UpdatePackageInfo = BinarySerializeHelper.BinaryDeserialize<UpdatePackage>(packageBytes);
             _UpdateItems = UpdatePackageInfo.UpdateItems;
 
 
@@ -360,15 +360,15 @@ namespace OfflineUpdater
                     using (FileStream tempfs = new FileStream(tempFile, FileMode.Create, FileAccess.Write))
                     {
                         fs_origen.Seek(item.StartPosition, SeekOrigin.Begin);
-                        int num = 0;
-                        long num2 = 0;
+                        int count = 0;
+                        long totalCount = 0;
                         byte[] bs = new byte[1024];
-                        while ((num = fs_origen.Read(bs, 0, bs.Length)) > 0)
+                        while ((count = fs_origen.Read(bs, 0, bs.Length)) > 0)
                         {
-                            tempfs.Write(bs, 0, num);
+                            tempfs.Write(bs, 0, count);
 
-                            num2 += num;
-                            if (num2 >= item.CompressionSize)
+                            totalCount += count;
+                            if (totalCount >= item.CompressionSize)
                             {
                                 break;
                             }

@@ -36,7 +36,7 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
         public static string DESDecryptString(string encryptedString, string key, string iv, ByteArrayFormat informat = ByteArrayFormat.Base64)
         {
             byte[] b = PublicOperation.ConvertStringToByteArray(encryptedString, informat);
-            return System.Text.Encoding.UTF8.GetString(DESDecrypt(b, key, iv));
+            return Encoding.UTF8.GetString(DESDecrypt(b, key, iv));
         }
         #endregion 加解密字符串
 
@@ -59,12 +59,11 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
 
             using (MemoryStream mStream = new MemoryStream())
             {
-                byte[] encd = source;
                 try
                 {
                     using (CryptoStream cStream = new CryptoStream(mStream, provider.CreateEncryptor(bkey, biv), CryptoStreamMode.Write))
                     {
-                        cStream.Write(encd, 0, encd.Length);
+                        cStream.Write(source, 0, source.Length);
                         cStream.FlushFinalBlock();
                     }
                     return mStream.ToArray();
@@ -94,12 +93,11 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
 
             using (MemoryStream mStream = new MemoryStream())
             {
-                byte[] decd = encrypted;
                 try
                 {
                     using (CryptoStream cStream = new CryptoStream(mStream, provider.CreateDecryptor(bkey, biv), CryptoStreamMode.Write))
                     {
-                        cStream.Write(decd, 0, decd.Length);
+                        cStream.Write(encrypted, 0, encrypted.Length);
                         cStream.FlushFinalBlock();
                     }
                     return mStream.ToArray();
@@ -110,7 +108,7 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
                 }
             }
         }
-        #endregion 加密解算字节数组
+        #endregion 加密解密字节数组
 
         #region 加解密字符串
         /// <summary>
@@ -123,7 +121,7 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
         /// <returns>加密后的字符串</returns>
         public static string ThreeDESEncryptString(string sourceString, string key, string iv, ByteArrayFormat outformat = ByteArrayFormat.Base64)
         {
-            byte[] b = System.Text.Encoding.UTF8.GetBytes(sourceString);
+            byte[] b = Encoding.UTF8.GetBytes(sourceString);
             byte[] encd = ThreeDESEncrypt(b, key, iv);
             return PublicOperation.ConvertByteArrayToString(encd, outformat);
         }
@@ -139,7 +137,7 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
         public static string ThreeDESDecryptString(string encryptedString, string key, string iv, ByteArrayFormat informat = ByteArrayFormat.Base64)
         {
             byte[] b = PublicOperation.ConvertStringToByteArray(encryptedString, informat);
-            return System.Text.Encoding.UTF8.GetString(ThreeDESDecrypt(b, key, iv));
+            return Encoding.UTF8.GetString(ThreeDESDecrypt(b, key, iv));
         }
         #endregion 加解密字符串
 
@@ -153,9 +151,9 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
         /// <returns>加密后的字节数组</returns>
         public static byte[] ThreeDESEncrypt(byte[] source, string key, string iv)
         {
-            byte[] encd = DESHelper.DESEncrypt(source, key, iv);
-            encd = DESHelper.DESEncrypt(encd, key, iv);
-            encd = DESHelper.DESEncrypt(encd, key, iv);
+            byte[] encd = DESEncrypt(source, key, iv);
+            encd = DESEncrypt(encd, key, iv);
+            encd = DESEncrypt(encd, key, iv);
             return encd;
         }
 
@@ -168,9 +166,9 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
         /// <returns>解密后的字节数组</returns>
         public static byte[] ThreeDESDecrypt(byte[] encrypted, string key, string iv)
         {
-            byte[] decd = DESHelper.DESDecrypt(encrypted, key, iv);
-            decd = DESHelper.DESDecrypt(decd, key, iv);
-            decd = DESHelper.DESDecrypt(decd, key, iv);
+            byte[] decd = DESDecrypt(encrypted, key, iv);
+            decd = DESDecrypt(decd, key, iv);
+            decd = DESDecrypt(decd, key, iv);
             return decd;
         }
         #endregion 加解密字节数组

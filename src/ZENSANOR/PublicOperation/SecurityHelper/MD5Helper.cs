@@ -21,7 +21,7 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
             if (encode == null)
                 encode = Encoding.UTF8;
 
-            using (MD5CryptoServiceProvider provider = new System.Security.Cryptography.MD5CryptoServiceProvider())
+            using (MD5CryptoServiceProvider provider = new MD5CryptoServiceProvider())
             {
                 byte[] bytes = provider.ComputeHash(encode.GetBytes(text));
 

@@ -47,7 +47,7 @@ namespace ZENSANOR.PublicOperation.SerializeHelper
         public static Image BytesToImage(byte[] buffer)
         {
             MemoryStream ms = new MemoryStream(buffer);
-            Image image = System.Drawing.Image.FromStream(ms);
+            Image image = Image.FromStream(ms);
 
             return image;
 

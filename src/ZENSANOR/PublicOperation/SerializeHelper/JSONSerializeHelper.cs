@@ -47,7 +47,7 @@ namespace ZENSANOR.PublicOperation.SerializeHelper
         public static string JSONSerializeObjectWith3DES(object obj, string key, string iv)
         {
             string json = JSONSerializeObject(obj);
-            string jsonChiper3DES = DESHelper.ThreeDESEncryptString(json, key, iv, ZENSANOR.PublicOperation.SecurityHelper.ByteArrayFormat.Base64);
+            string jsonChiper3DES = DESHelper.ThreeDESEncryptString(json, key, iv, ByteArrayFormat.Base64);
             return jsonChiper3DES;
         }
 
@@ -59,7 +59,7 @@ namespace ZENSANOR.PublicOperation.SerializeHelper
         /// <returns></returns>
         public static object JSONDeserializeObjectWith3DES(Type type, string json, string key, string iv)
         {
-            string jsonStr = DESHelper.ThreeDESDecryptString(json, key, iv, ZENSANOR.PublicOperation.SecurityHelper.ByteArrayFormat.Base64);
+            string jsonStr = DESHelper.ThreeDESDecryptString(json, key, iv, ByteArrayFormat.Base64);
             return JSONDeserializeObject(type, jsonStr);
         }
         #endregion
@@ -99,7 +99,7 @@ namespace ZENSANOR.PublicOperation.SerializeHelper
         public static string JSONSerializeWith3DES<T>(T obj, string key, string iv)
         {
             string json = JSONSerialize<T>(obj);
-            string jsonChiper3DES = DESHelper.ThreeDESEncryptString(json, key, iv, ZENSANOR.PublicOperation.SecurityHelper.ByteArrayFormat.Base64);
+            string jsonChiper3DES = DESHelper.ThreeDESEncryptString(json, key, iv, ByteArrayFormat.Base64);
             return jsonChiper3DES;
         }
 
@@ -110,7 +110,7 @@ namespace ZENSANOR.PublicOperation.SerializeHelper
         /// <returns></returns>
         public static T JSONDeserializeWith3DES<T>(string jsonChiper, string key, string iv)
         {
-            string json = DESHelper.ThreeDESDecryptString(jsonChiper, key, iv, ZENSANOR.PublicOperation.SecurityHelper.ByteArrayFormat.Base64);
+            string json = DESHelper.ThreeDESDecryptString(jsonChiper, key, iv, ByteArrayFormat.Base64);
             return JSONDeserialize<T>(json);
         }
         #endregion

@@ -101,15 +101,12 @@ namespace OfflineUpdater
         [DataMember]
         public DateTime LastAccessTimeUtc { get; set; }
 
-        /// <summary>
-        /// FileSystemAttributeValue below stores the attributes as a plain int so the value
-        /// serializes as a number.
-        /// </summary>
         [DataMember]
         public DateTime LastWriteTimeUtc { get; set; }
 
         /// <summary>
         /// 属性值
+        /// Stores the attributes as a plain int so the value serializes as a number.
         /// </summary>
         [DataMember]
         public int FileSystemAttributeValue { get; set; }

@@ -59,19 +59,12 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
 
             using (MemoryStream mStream = new MemoryStream())
             {
-                try
+                using (CryptoStream cStream = new CryptoStream(mStream, provider.CreateEncryptor(bkey, biv), CryptoStreamMode.Write))
                 {
-                    using (CryptoStream cStream = new CryptoStream(mStream, provider.CreateEncryptor(bkey, biv), CryptoStreamMode.Write))
-                    {
-                        cStream.Write(source, 0, source.Length);
-                        cStream.FlushFinalBlock();
-                    }
-                    return mStream.ToArray();
+                    cStream.Write(source, 0, source.Length);
+                    cStream.FlushFinalBlock();
                 }
-                catch
-                {
-                    throw;
-                }
+                return mStream.ToArray();
             }
         }
 
@@ -93,19 +86,12 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
 
             using (MemoryStream mStream = new MemoryStream())
             {
-                try
+                using (CryptoStream cStream = new CryptoStream(mStream, provider.CreateDecryptor(bkey, biv), CryptoStreamMode.Write))
                 {
-                    using (CryptoStream cStream = new CryptoStream(mStream, provider.CreateDecryptor(bkey, biv), CryptoStreamMode.Write))
-                    {
-                        cStream.Write(encrypted, 0, encrypted.Length);
-                        cStream.FlushFinalBlock();
-                    }
-                    return mStream.ToArray();
+                    cStream.Write(encrypted, 0, encrypted.Length);
+                    cStream.FlushFinalBlock();
                 }
-                catch
-                {
-                    throw;
-                }
+                return mStream.ToArray();
             }
         }
         #endregion 加密解密字节数组

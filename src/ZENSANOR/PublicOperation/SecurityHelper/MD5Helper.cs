@@ -41,16 +41,9 @@ namespace ZENSANOR.PublicOperation.SecurityHelper
         /// <returns></returns>
         public static string GetFileMD5(string path)
         {
-            try
+            using (Stream sm = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                using (Stream sm = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
-                {
-                    return GetStreamMD5(sm);
-                }
-            }
-            catch (Exception)
-            {
-                throw;
+                return GetStreamMD5(sm);
             }
         }
 
